@@ -45,6 +45,16 @@ namespace ListaWebApi.Tests
         }
 
         [Fact]
+        public async Task ListarDevuelveLasFilasConSusColumnas()
+        {
+            await Enviar(HttpMethod.Put, "InsertarVehiculo", new { nombre = "Avion", velMax = 900 });
+            await Enviar(HttpMethod.Put, "InsertarVehiculo", new { nombre = "Barco", velMax = 60, altMax = 1.5, cantTurb = 4, cantPue = 3 });
+            Assert.Equal("[{\"id_Vehiculo\":1,\"nombre_Vehiculo\":\"Avion\",\"velocidad_Max\":900.0,\"altitud_Max\":0.0,\"cantidad_Turbinas\":0,\"cantidad_Pueblos\":0},"
+                + "{\"id_Vehiculo\":2,\"nombre_Vehiculo\":\"Barco\",\"velocidad_Max\":60.0,\"altitud_Max\":1.5,\"cantidad_Turbinas\":4,\"cantidad_Pueblos\":3}]",
+                await client.GetStringAsync("/Vehiculos"));
+        }
+
+        [Fact]
         public async Task InsertarGuardaElVehiculoYExigeNombre()
         {
             var r = await Enviar(HttpMethod.Put, "InsertarVehiculo", new { nombre = "Avion", velMax = 900, cantTurb = 2 });
