@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Json;
@@ -26,6 +27,11 @@ namespace ListaWebApi.Tests
             return new SqliteCommand(sql, conn).ExecuteScalar();
         }
 
+        private static int Abiertas()
+        {
+            return new System.IO.DirectoryInfo("/proc/self/fd").GetFiles().Count(f => f.LinkTarget?.EndsWith("BitacoraVehiculo.db") == true);
+        }
+
         private async Task<HttpResponseMessage> Enviar(HttpMethod metodo, string ruta, object cuerpo)
         {
             return await client.SendAsync(new HttpRequestMessage(metodo, "/Vehiculos/" + ruta) { Content = JsonContent.Create(cuerpo) });
@@ -52,6 +58,7 @@ namespace ListaWebApi.Tests
             Assert.Equal("[{\"id_Vehiculo\":1,\"nombre_Vehiculo\":\"Avion\",\"velocidad_Max\":900.0,\"altitud_Max\":0.0,\"cantidad_Turbinas\":0,\"cantidad_Pueblos\":0},"
                 + "{\"id_Vehiculo\":2,\"nombre_Vehiculo\":\"Barco\",\"velocidad_Max\":60.0,\"altitud_Max\":1.5,\"cantidad_Turbinas\":4,\"cantidad_Pueblos\":3}]",
                 await client.GetStringAsync("/Vehiculos"));
+            Assert.Equal(0, Abiertas());
         }
 
         [Fact]
@@ -64,6 +71,11 @@ namespace ListaWebApi.Tests
             r = await Enviar(HttpMethod.Put, "InsertarVehiculo", new { velMax = 900 });
             Assert.Equal(HttpStatusCode.BadRequest, r.StatusCode);
             Assert.Equal(1L, Consultar("select count(*) from Vehiculos"));
+
+            Consultar("DROP TABLE Vehiculos");
+            r = await Enviar(HttpMethod.Put, "InsertarVehiculo", new { nombre = "Avion", velMax = 900 });
+            Assert.Equal(HttpStatusCode.BadRequest, r.StatusCode);
+            Assert.Equal(0, Abiertas());
         }
 
         [Fact]
@@ -76,6 +88,7 @@ namespace ListaWebApi.Tests
 
             r = await Enviar(HttpMethod.Post, "ModificarVehiculo", new { id = 2, nombre = "Jet", velMax = 950.5 });
             Assert.Equal("No se encontró el vehículo deseado", await Mensaje(r));
+            Assert.Equal(0, Abiertas());
         }
 
         [Fact]
@@ -88,6 +101,7 @@ namespace ListaWebApi.Tests
 
             r = await Enviar(HttpMethod.Delete, "EliminarVehiculo", new { id = 1 });
             Assert.Equal("No se encontró el vehículo deseado", await Mensaje(r));
+            Assert.Equal(0, Abiertas());
         }
     }
 }

@@ -25,7 +25,7 @@ namespace ListaWebApi.Controllers
         {
             try
             {
-                SqlConnection conn = new SqlConnection("Data Source=sqlhost.example\\SQLEXPRESS;" +
+                using SqlConnection conn = new SqlConnection("Data Source=sqlhost.example\\SQLEXPRESS;" +
                     "Initial Catalog=BitacoraVehiculo;" +
                     "Integrated Security=true;");
                 conn.Open();

@@ -16,7 +16,7 @@ namespace ListaWebApi.Controllers
         [HttpGet]
         public IActionResult Get()
         {
-            SqlConnection conn = new SqlConnection("Data Source=sqlhost.example\\SQLEXPRESS;" +
+            using SqlConnection conn = new SqlConnection("Data Source=sqlhost.example\\SQLEXPRESS;" +
                 "Initial Catalog=BitacoraVehiculo;"+
                 "Integrated Security=true;");
             conn.Open();
